@@ -22,21 +22,16 @@ public static class Host
     public static void Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        int number = 1;
-        if (words.Length == 0) return;
-        if (words.Length > 2 || (words.Length == 2 && words[0] == "wait"))
-        {
-            if (!int.TryParse(words[words.Length - 1], out number) || number < 1)
-            {
-                Console.WriteLine("not a count: " + words[words.Length - 1]);
-                return;
-            }
-        }
-        if (words[0] == "click" && words.Length > 1) Click(words[1], number);
-        else if (words[0] == "wait" && words.Length == 2) for (int i = 0; i < number; i++) Engine.Step();
-        else if (words[0] == "show") Show();
-        else if (words[0] == "quit") quit = true;
-        else Console.WriteLine("commands: click NAME [K], wait N, show, quit");
+        string command = words.FirstOrDefault() ?? "";
+        string countText = words.ElementAtOrDefault(command == "wait" ? 1 : 2);
+        int count = 1;
+        if (countText != null && (!int.TryParse(countText, out count) || count < 1))
+            Console.WriteLine("not a count: " + countText);
+        else if (command == "click" && words.Length > 1) Click(words[1], count);
+        else if (command == "wait" && countText != null) for (int i = 0; i < count; i++) Engine.Step();
+        else if (command == "show") Show();
+        else if (command == "quit") quit = true;
+        else if (command != "") Console.WriteLine("commands: click NAME [K], wait N, show, quit");
     }
 
     /// <summary>Presses the K-th active object named name: mouse down for a frame, then up.</summary>
