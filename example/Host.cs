@@ -37,7 +37,7 @@ public static class Host
     /// <summary>Presses the K-th active object named name: mouse down for a frame, then up.</summary>
     static void Click(string name, int k)
     {
-        GameObject target = Engine.Objects(true).Where(o => o.name == name).Skip(k - 1).FirstOrDefault();
+        GameObject target = Engine.Objects().Where(o => o.name == name).Skip(k - 1).FirstOrDefault();
         if (target == null)
         {
             Console.WriteLine("no active object named " + name + (k > 1 ? " (" + k + ")" : ""));
@@ -54,7 +54,7 @@ public static class Host
 
     static void Show()
     {
-        foreach (GameObject o in Engine.Objects(true))
+        foreach (GameObject o in Engine.Objects())
         {
             int depth = 0;
             for (Transform t = o.transform.parent; t != null; t = t.parent) depth++;

@@ -49,18 +49,18 @@ namespace UnityEngine
             return gameObject;
         }
 
-        /// <summary>Every scene object, in tree order; with activeOnly, those active in the hierarchy.</summary>
-        public static IEnumerable<GameObject> Objects(bool activeOnly = false)
+        /// <summary>The scene objects active in the hierarchy, in tree order.</summary>
+        public static IEnumerable<GameObject> Objects()
         {
-            return roots.ToArray().SelectMany(root => Tree(root, activeOnly));
+            return roots.ToArray().SelectMany(Active);
         }
 
-        static IEnumerable<GameObject> Tree(GameObject gameObject, bool activeOnly)
+        static IEnumerable<GameObject> Active(GameObject gameObject)
         {
-            if (activeOnly && !gameObject.active) yield break;
+            if (!gameObject.active) yield break;
             yield return gameObject;
             foreach (Transform child in gameObject.transform.children.ToArray())
-                foreach (GameObject o in Tree(child.gameObject, activeOnly)) yield return o;
+                foreach (GameObject o in Active(child.gameObject)) yield return o;
         }
 
         static bool InScene(GameObject gameObject)
@@ -97,7 +97,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Started()) Call(b, "Update");
             foreach (Coroutine c in coroutines.ToArray())
             {
-                if (!c.owner.enabled || !c.owner.gameObject.activeInHierarchy || !InScene(c.owner.gameObject)) coroutines.Remove(c);
+                if (!c.owner.gameObject.activeInHierarchy || !InScene(c.owner.gameObject)) coroutines.Remove(c);
                 else if (c.frame != frame && time >= c.until) Resume(c);
             }
             Destroys();
@@ -124,7 +124,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return Objects(true).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled);
+            return Objects().SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled);
         }
 
         static MonoBehaviour[] Started()
@@ -151,7 +151,7 @@ namespace UnityEngine
         /// <summary>OnTriggerEnter2D on both sides when two colliders' unit squares begin to overlap.</summary>
         static void Triggers()
         {
-            Collider2D[] colliders = Objects(true).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null && c.enabled).ToArray();
+            Collider2D[] colliders = Objects().Select(o => o.GetComponent<Collider2D>()).Where(c => c != null && c.enabled).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)

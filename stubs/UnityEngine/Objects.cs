@@ -20,7 +20,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject copy = Engine.Copy(original as GameObject);
-            copy.transform.Attach(null);
             copy.transform.position = position;
             return copy as T;
         }
@@ -79,12 +78,12 @@ namespace UnityEngine
         /// <summary>The first active scene object with this name.</summary>
         public static GameObject Find(string name)
         {
-            return Engine.Objects(true).FirstOrDefault(o => o.name == name);
+            return Engine.Objects().FirstOrDefault(o => o.name == name);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return Engine.Objects(true).Where(o => o.tag == tag).ToArray();
+            return Engine.Objects().Where(o => o.tag == tag).ToArray();
         }
     }
 
