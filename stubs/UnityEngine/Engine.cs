@@ -161,10 +161,16 @@ namespace UnityEngine
                     if (Math.Abs(d.x) >= 1f || Math.Abs(d.y) >= 1f) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
-                    foreach (MonoBehaviour m in a.gameObject.components.OfType<MonoBehaviour>().Where(started.Contains).ToArray()) Call(m, "OnTriggerEnter2D", b);
-                    foreach (MonoBehaviour m in b.gameObject.components.OfType<MonoBehaviour>().Where(started.Contains).ToArray()) Call(m, "OnTriggerEnter2D", a);
+                    Enter(a, b);
+                    Enter(b, a);
                 }
             touching = now;
+        }
+
+        static void Enter(Collider2D self, Collider2D other)
+        {
+            foreach (MonoBehaviour m in self.gameObject.components.OfType<MonoBehaviour>().Where(started.Contains).ToArray())
+                Call(m, "OnTriggerEnter2D", other);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
