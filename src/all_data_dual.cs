@@ -93,6 +93,7 @@ public class all_data_dual : MonoBehaviour
         {
             max_length = int.Parse(r.downloadHandler.text);
         }
+        r.Dispose();
         r = UnityWebRequest.Get("http://203.0.113.10:100/player" + "?page=" + now_page.ToString());
         yield return r.SendWebRequest();
         if (r.isHttpError || r.isNetworkError)
@@ -120,6 +121,7 @@ public class all_data_dual : MonoBehaviour
                 display_count(l[i].count);
             }
         }
+        r.Dispose();
     }
 
     public void to_local_sort()
@@ -144,7 +146,7 @@ public class all_data_dual : MonoBehaviour
 
     IEnumerator update_c(player_class p)
     {
-        UnityWebRequest r = new UnityWebRequest("http://203.0.113.10:100/player", "POST");
+        using UnityWebRequest r = new UnityWebRequest("http://203.0.113.10:100/player", "POST");
         byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(p));
         r.uploadHandler = new UploadHandlerRaw(bodyRaw);
         r.SetRequestHeader("Content-Type", "application/json");

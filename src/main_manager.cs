@@ -31,7 +31,7 @@ public class main_manager : MonoBehaviour
         count_data data = count_data.load_count_data();
         if( data.player_id <= 0)
         {
-            UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:100/id");
+            using UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:100/id");
             yield return www.SendWebRequest();
             if (www.isNetworkError || www.isHttpError)
             {

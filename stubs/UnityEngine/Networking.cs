@@ -27,7 +27,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly string url;
@@ -80,6 +80,13 @@ namespace UnityEngine.Networking
                 error = e.Message;
             }
             return new UnityWebRequestAsyncOperation();
+        }
+
+        /// <summary>Releases the handlers; the request is not used after this.</summary>
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
         }
     }
 }
