@@ -62,7 +62,6 @@ public class all_data_dual : MonoBehaviour
         {
             right_arrow_button.enabled = true;
         }
-        return;
     }
 
     void left_arrow()
@@ -102,7 +101,7 @@ public class all_data_dual : MonoBehaviour
         }
         else
         {
-            List<player_class> l = (List<player_class>)JsonConvert.DeserializeObject(r.downloadHandler.text, typeof(List<player_class>));
+            List<player_class> l = JsonConvert.DeserializeObject<List<player_class>>(r.downloadHandler.text);
             // Destroy takes effect at the end of the frame, so childCount stays fixed during this
             // loop and every old row gets removed.
             for (int i = 0; i < display_count_UI.transform.childCount; i++)
@@ -135,8 +134,7 @@ public class all_data_dual : MonoBehaviour
     /// </summary>
     public void update_count()      //涉及网络
     {
-        count_data l = new count_data();
-        l = count_data.load_count_data();
+        count_data l = count_data.load_count_data();
         l.sort_list();
         if (l.count_int_list.Count > 0)
         {
@@ -174,13 +172,12 @@ public class all_data_dual : MonoBehaviour
     /// </summary>
     private void display_count(int count)
     {
-        int number = count;
-        int n1 = number % 10;
-        int n2 = ((number % 100) - n1) / 10;
-        int n3 = ((number % 1000) - n1 - 10 * n2) / 100;
-        int n4 = ((number % 10000) - n1 - 10 * n2 - 100 * n3) / 1000;
-        int n5 = ((number % 100000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000) / 10000;
-        int n6 = ((number % 1000000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000 - n5 * 10000) / 100000;
+        int n1 = count % 10;
+        int n2 = ((count % 100) - n1) / 10;
+        int n3 = ((count % 1000) - n1 - 10 * n2) / 100;
+        int n4 = ((count % 10000) - n1 - 10 * n2 - 100 * n3) / 1000;
+        int n5 = ((count % 100000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000) / 10000;
+        int n6 = ((count % 1000000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000 - n5 * 10000) / 100000;
         count_ui_gameobjects[0].GetComponent<Image>().sprite = this.nums[n1];
         count_ui_gameobjects[1].GetComponent<Image>().sprite = this.nums[n2];
         count_ui_gameobjects[2].GetComponent<Image>().sprite = this.nums[n3];

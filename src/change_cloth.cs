@@ -135,7 +135,6 @@ public class change_cloth : MonoBehaviour
                 break;
             }
         }
-            return;
     }
 
     private void Update()

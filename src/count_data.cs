@@ -77,7 +77,7 @@ public class count_data
 		byte[] bytes = File.ReadAllBytes(path);
 		// A file starting with '{' is read as plain JSON. Otherwise it is read as a serialized
 		// string record, and its header bytes are skipped before the length-prefixed string.
-		if (bytes.Length > 0 && bytes[0] == (byte)'{')
+		if (bytes.Length > 0 && bytes[0] == '{')
 		{
 			return Encoding.UTF8.GetString(bytes);
 		}

@@ -21,8 +21,7 @@ public class data_dual : MonoBehaviour
 
     void Start()
     {
-        count_data l = new count_data();
-        l = count_data.load_count_data();
+        count_data l = count_data.load_count_data();
         // Sorting replaces count_int_list with a new descending list before the rows are built.
         l.sort_list();
 
@@ -44,13 +43,12 @@ public class data_dual : MonoBehaviour
     /// </summary>
     private void display_count(int count)       //数字显示最多只支持100w
     {
-        int number = count;
-        int n1 = number % 10;
-        int n2 = ((number % 100) - n1) / 10;
-        int n3 = ((number % 1000) - n1 - 10 * n2) / 100;
-        int n4 = ((number % 10000) - n1 - 10 * n2 - 100 * n3) / 1000;
-        int n5 = ((number % 100000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000) / 10000;
-        int n6 = ((number % 1000000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000 - n5 * 10000) / 100000;
+        int n1 = count % 10;
+        int n2 = ((count % 100) - n1) / 10;
+        int n3 = ((count % 1000) - n1 - 10 * n2) / 100;
+        int n4 = ((count % 10000) - n1 - 10 * n2 - 100 * n3) / 1000;
+        int n5 = ((count % 100000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000) / 10000;
+        int n6 = ((count % 1000000) - n1 - 10 * n2 - 100 * n3 - n4 * 1000 - n5 * 10000) / 100000;
         count_ui_gameobjects[0].GetComponent<Image>().sprite = this.nums[n1];
         count_ui_gameobjects[1].GetComponent<Image>().sprite = this.nums[n2];
         count_ui_gameobjects[2].GetComponent<Image>().sprite = this.nums[n3];

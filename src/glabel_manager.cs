@@ -146,7 +146,7 @@ public class glabel_manager : MonoBehaviour
     {
         Time.timeScale = 0;
         // Dims the scene to mid grey while paused; stop_start_game restores full white.
-        globel_light.color = new Color((float)128f/255f, (float)128f/255f, (float)128f/255f);
+        globel_light.color = new Color(128f/255f, 128f/255f, 128f/255f);
         stop_game_UI.SetActive(true);
     }
     void stop_start_game()
@@ -250,13 +250,12 @@ public class glabel_manager : MonoBehaviour
     /// </summary>
     void display_count(GameObject parent, int count)
     {
-        int this_count = count;
-        int daoshu1 = this_count % 10;
-        int daoshu2 = (this_count % 100 - daoshu1) / 10;
-        int daoshu3 = (this_count % 1000 - daoshu1 - daoshu2 * 10) / 100;
-        int daoshu4 = (this_count % 10000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100) / 1000;
-        int daoshu5 = (this_count % 100000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000) / 10000;
-        int daoshu6 = (this_count % 1000000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000 - daoshu5 * 10000) / 100000;
+        int daoshu1 = count % 10;
+        int daoshu2 = (count % 100 - daoshu1) / 10;
+        int daoshu3 = (count % 1000 - daoshu1 - daoshu2 * 10) / 100;
+        int daoshu4 = (count % 10000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100) / 1000;
+        int daoshu5 = (count % 100000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000) / 10000;
+        int daoshu6 = (count % 1000000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000 - daoshu5 * 10000) / 100000;
         parent.transform.GetChild(5).GetComponent<Image>().sprite = nums[daoshu1];
         parent.transform.GetChild(4).GetComponent<Image>().sprite = nums[daoshu2];
         parent.transform.GetChild(3).GetComponent<Image>().sprite = nums[daoshu3];
@@ -270,13 +269,12 @@ public class glabel_manager : MonoBehaviour
     /// </summary>
     void display_count()
     {
-        int this_count = count;
-        int daoshu1 = this_count % 10;
-        int daoshu2 = (this_count % 100 - daoshu1) / 10;
-        int daoshu3 = (this_count % 1000 - daoshu1 - daoshu2 * 10) / 100;
-        int daoshu4 = (this_count % 10000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100) / 1000;
-        int daoshu5 = (this_count % 100000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000) / 10000;
-        int daoshu6 = (this_count % 1000000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000 - daoshu5 * 10000) / 100000;
+        int daoshu1 = count % 10;
+        int daoshu2 = (count % 100 - daoshu1) / 10;
+        int daoshu3 = (count % 1000 - daoshu1 - daoshu2 * 10) / 100;
+        int daoshu4 = (count % 10000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100) / 1000;
+        int daoshu5 = (count % 100000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000) / 10000;
+        int daoshu6 = (count % 1000000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000 - daoshu5 * 10000) / 100000;
         count_ui_gameobjects[0].GetComponent<Image>().sprite = nums[daoshu1];
         count_ui_gameobjects[1].GetComponent<Image>().sprite = nums[daoshu2];
         count_ui_gameobjects[2].GetComponent<Image>().sprite = nums[daoshu3];
@@ -311,13 +309,11 @@ public class glabel_manager : MonoBehaviour
         now_tail = data.now_tail;
         now_pants = data.now_pants;
         now_cat = data.now_cat;
-        int id = data.now_hat;
         if (data.now_hat != 0)
         {
             Instantiate(goods_list_object[data.now_hat - 1].good_perfab, cat.transform);
         }
-        id = data.now_pants;
-        if (id == 2)
+        if (data.now_pants == 2)
         {
             // Pants item 2 adds a life on top of the 3 set in Start, which must run first.
             life++;
@@ -326,8 +322,7 @@ public class glabel_manager : MonoBehaviour
         {
             Instantiate(goods_list_object[data.now_pants - 1].good_perfab, cat.transform);
         }
-        id = data.now_glass;
-        if (id == 1)
+        if (data.now_glass == 1)
         {
             // Glass item 1 grants one cucumber hit that costs no life.
             remove_huanggua_pain++;
@@ -336,11 +331,10 @@ public class glabel_manager : MonoBehaviour
         {
             Instantiate(goods_list_object[data.now_glass - 1].good_perfab, cat.transform);
         }
-        id = data.now_cat;
-        if (id == 6)
+        if (data.now_cat == 6)
         {
-            cat.GetComponent<SpriteRenderer>().sprite = goods_list_object[5].good_pircutre;
-            cat.GetComponent<Animator>().runtimeAnimatorController = goods_list_object[5].good_control;
+            cat.GetComponent<SpriteRenderer>().sprite = goods_list_object[data.now_cat - 1].good_pircutre;
+            cat.GetComponent<Animator>().runtimeAnimatorController = goods_list_object[data.now_cat - 1].good_control;
         }
     }
     void background_select()

@@ -97,13 +97,12 @@ public class goods_manager : MonoBehaviour
     }
     void display_coin(int count)
     {
-        int this_count = count;
-        int daoshu1 = this_count % 10;
-        int daoshu2 = (this_count % 100 - daoshu1) / 10;
-        int daoshu3 = (this_count % 1000 - daoshu1 - daoshu2 * 10) / 100;
-        int daoshu4 = (this_count % 10000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100) / 1000;
-        int daoshu5 = (this_count % 100000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000) / 10000;
-        int daoshu6 = (this_count % 1000000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000 - daoshu5 * 10000) / 100000;
+        int daoshu1 = count % 10;
+        int daoshu2 = (count % 100 - daoshu1) / 10;
+        int daoshu3 = (count % 1000 - daoshu1 - daoshu2 * 10) / 100;
+        int daoshu4 = (count % 10000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100) / 1000;
+        int daoshu5 = (count % 100000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000) / 10000;
+        int daoshu6 = (count % 1000000 - daoshu1 - daoshu2 * 10 - daoshu3 * 100 - daoshu4 * 1000 - daoshu5 * 10000) / 100000;
         coins_ui[0].GetComponent<Image>().sprite = nums[daoshu1];
         coins_ui[1].GetComponent<Image>().sprite = nums[daoshu2];
         coins_ui[2].GetComponent<Image>().sprite = nums[daoshu3];

@@ -39,7 +39,7 @@ public class obstrate : MonoBehaviour
                     // At full life a fish scores 20 * 2^n for streak n: 20, 40, 80 up to 640 at n
                     // = 5 (1280 at n = 6 with hat 8); longer streaks give a flat 640, or 1280 with
                     // hat 8.
-                    GameObject.Find("glabel_manager").GetComponent<glabel_manager>().count += GameObject.Find("glabel_manager").GetComponent<glabel_manager>().continue_add_count > (GameObject.Find("glabel_manager").GetComponent<glabel_manager>().now_hat == 8 ? 6 : 5) ? GameObject.Find("glabel_manager").GetComponent<glabel_manager>().now_hat == 8 ? 1280 : 640 : (int)(20 * Mathf.Pow((float)2, GameObject.Find("glabel_manager").GetComponent<glabel_manager>().continue_add_count));
+                    GameObject.Find("glabel_manager").GetComponent<glabel_manager>().count += GameObject.Find("glabel_manager").GetComponent<glabel_manager>().continue_add_count > (GameObject.Find("glabel_manager").GetComponent<glabel_manager>().now_hat == 8 ? 6 : 5) ? GameObject.Find("glabel_manager").GetComponent<glabel_manager>().now_hat == 8 ? 1280 : 640 : (int)(20 * Mathf.Pow(2f, GameObject.Find("glabel_manager").GetComponent<glabel_manager>().continue_add_count));
                     GameObject.Find("glabel_manager").GetComponent<glabel_manager>().continue_add_count += 1;
                 }
                 
