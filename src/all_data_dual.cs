@@ -101,23 +101,23 @@ public class all_data_dual : MonoBehaviour
         }
         else
         {
-            List<player_class> l = JsonConvert.DeserializeObject<List<player_class>>(r.downloadHandler.text);
+            List<player_class> players = JsonConvert.DeserializeObject<List<player_class>>(r.downloadHandler.text);
             // Destroy takes effect at the end of the frame, so childCount stays fixed during this
             // loop and every old row gets removed.
             for (int i = 0; i < display_count_UI.transform.childCount; i++)
             {
                 Destroy(display_count_UI.transform.GetChild(i).gameObject);
             }
-            for (int i = 0; i < l.Count; i++)
+            for (int i = 0; i < players.Count; i++)
             {
-                GameObject l2 = Instantiate(count_perfab, display_count_UI.transform);
+                GameObject row = Instantiate(count_perfab, display_count_UI.transform);
                 for (int j = 0; j < 6; j++)
                 {
                     // Children are stored in reverse. The prefab's first child is the highest
                     // digit and its sixth child is the ones digit.
-                    count_ui_gameobjects[5 - j] = l2.transform.GetChild(j).gameObject;
+                    count_ui_gameobjects[5 - j] = row.transform.GetChild(j).gameObject;
                 }
-                display_count(l[i].count);
+                display_count(players[i].count);
             }
         }
         r.Dispose();
@@ -134,11 +134,11 @@ public class all_data_dual : MonoBehaviour
     /// </summary>
     public void update_count()      //涉及网络
     {
-        count_data l = count_data.load_count_data();
-        l.sort_list();
-        if (l.count_int_list.Count > 0)
+        count_data data = count_data.load_count_data();
+        data.sort_list();
+        if (data.count_int_list.Count > 0)
         {
-            StartCoroutine(update_c(new player_class(l.player_id, l.count_int_list[0])));
+            StartCoroutine(update_c(new player_class(data.player_id, data.count_int_list[0])));
         }
     }
 

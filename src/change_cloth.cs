@@ -56,19 +56,19 @@ public class change_cloth : MonoBehaviour
     public SpriteRenderer now_pants_sr;
     void Start()
     {
-        count_data l = count_data.load_count_data();
-        now_glass = l.now_glass;
-        now_hat = l.now_hat;
-        now_tail = l.now_tail;
-        now_pants = l.now_pants;
-        now_cat = l.now_cat;
+        count_data data = count_data.load_count_data();
+        now_glass = data.now_glass;
+        now_hat = data.now_hat;
+        now_tail = data.now_tail;
+        now_pants = data.now_pants;
+        now_cat = data.now_cat;
         //正在穿的服装的分类
         glass_list.Add(0);
         hat_list.Add(0);
         pants_list.Add(0);
         tail_list.Add(0);
         cat_list.Add(0);
-        foreach (int i in l.goods_list)
+        foreach (int i in data.goods_list)
         {
             // Owned ids from the save are looked up 1-based. An id of 0 or one larger than
             // good_list's size throws here.
@@ -473,13 +473,13 @@ public class change_cloth : MonoBehaviour
     /// </summary>
     public void back()
     {
-        count_data l = count_data.load_count_data();
-        l.now_glass = now_glass;
-        l.now_hat=now_hat;
-        l.now_tail = now_tail;
-        l.now_pants = now_pants;
-        l.now_cat = now_cat;
-        count_data.save_count_data(l);
+        count_data data = count_data.load_count_data();
+        data.now_glass = now_glass;
+        data.now_hat=now_hat;
+        data.now_tail = now_tail;
+        data.now_pants = now_pants;
+        data.now_cat = now_cat;
+        count_data.save_count_data(data);
         SceneManager.LoadScene(3);
     }
 }

@@ -29,8 +29,8 @@ public class count_data
 		List<int> temp_list = new List<int>();
 		int max = 0;
 		int max_index = 0;
-		int l = count_int_list.Count;
-		for (int i = 0; i < l; i++)
+		int length = count_int_list.Count;
+		for (int i = 0; i < length; i++)
 		{
 			for (int j = 0; j < count_int_list.Count; j++)
 			{
@@ -66,8 +66,8 @@ public class count_data
 		else
 		{
 			// On first run, a file with default values is written so later loads find one.
-			string l = JsonUtility.ToJson(data_out);
-			File.WriteAllText(Application.persistentDataPath + "/game_data/count_data.bin", l);
+			string data = JsonUtility.ToJson(data_out);
+			File.WriteAllText(Application.persistentDataPath + "/game_data/count_data.bin", data);
 		}
 		return data_out;        //传出一个对象
 	}

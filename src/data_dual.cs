@@ -21,20 +21,20 @@ public class data_dual : MonoBehaviour
 
     void Start()
     {
-        count_data l = count_data.load_count_data();
+        count_data data = count_data.load_count_data();
         // Sorting replaces count_int_list with a new descending list before the rows are built.
-        l.sort_list();
+        data.sort_list();
 
-        for (int i = 0; i < l.count_int_list.Count; i++)
+        for (int i = 0; i < data.count_int_list.Count; i++)
         {
-            GameObject l2=Instantiate(count_perfab, display_count_UI.transform);
+            GameObject row=Instantiate(count_perfab, display_count_UI.transform);
             for (int j = 0; j < 6; j++)
             {
                 // Children are stored in reverse, so index 0 is the ones digit, which is what
                 // display_count expects.
-                count_ui_gameobjects[5 - j] = l2.transform.GetChild(j).gameObject;
+                count_ui_gameobjects[5 - j] = row.transform.GetChild(j).gameObject;
             }
-            display_count(l.count_int_list[i]);
+            display_count(data.count_int_list[i]);
         }
     }
 

@@ -83,9 +83,9 @@ public class glabel_manager : MonoBehaviour
                 creat_add_array();
             }
             int rand = Random.Range(0, obscrate_list_int.Count);
-                GameObject gameObject = Instantiate(obscrates[obscrate_list_int[rand]], obscrate_creaters[creater_list[rand_creater]].transform.position, Quaternion.identity);
+            GameObject obstrate_object = Instantiate(obscrates[obscrate_list_int[rand]], obscrate_creaters[creater_list[rand_creater]].transform.position, Quaternion.identity);
             // At the starting add_speed of 1 this is 0.048 * 2 = 0.096 units per physics step.
-            gameObject.GetComponent<obstrate>().speed = 0.048f * (1 + add_speed);
+            obstrate_object.GetComponent<obstrate>().speed = 0.048f * (1 + add_speed);
             Destroy(gameObject, 20);
             obscrate_list_int.RemoveAt(rand);
             creater_list.RemoveAt(rand_creater);

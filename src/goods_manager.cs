@@ -57,9 +57,9 @@ public class goods_manager : MonoBehaviour
         coin = data.coin;
         for (int i = 0; i < goods_list.Count; i++)
         {
-            GameObject gameObject = Instantiate(good_perfab, good_background.transform);
-            gameObject.transform.GetChild(0).GetComponent<my_button>().this_good = goods_list[i];
-            gameObject.transform.GetChild(0).GetComponent<my_button>().id = goods_list[i].id;
+            GameObject good_object = Instantiate(good_perfab, good_background.transform);
+            good_object.transform.GetChild(0).GetComponent<my_button>().this_good = goods_list[i];
+            good_object.transform.GetChild(0).GetComponent<my_button>().id = goods_list[i].id;
         }
     }
     void buy()

@@ -62,23 +62,23 @@ public class obstrate : MonoBehaviour
                 }
                 else
                 {
-                foreach (GameObject obstrate_array in GameObject.FindGameObjectsWithTag("fish"))
+                foreach (GameObject obstrate_object in GameObject.FindGameObjectsWithTag("fish"))
                 {
                     // Obstacles already on screen are sped up by 1 + add_speed + boost so they
                     // match newly spawned ones.
-                    obstrate_array.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed; 
+                    obstrate_object.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed; 
                 }
-                foreach (GameObject obstrate_array in GameObject.FindGameObjectsWithTag("water"))
+                foreach (GameObject obstrate_object in GameObject.FindGameObjectsWithTag("water"))
                 {
-                    obstrate_array.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed;
+                    obstrate_object.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed;
                 }
-                foreach (GameObject obstrate_array in GameObject.FindGameObjectsWithTag("huanggua"))
+                foreach (GameObject obstrate_object in GameObject.FindGameObjectsWithTag("huanggua"))
                 {
-                    obstrate_array.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed;
+                    obstrate_object.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed;
                 }
-                foreach (GameObject obstrate_array in GameObject.FindGameObjectsWithTag("miaobiao"))
+                foreach (GameObject obstrate_object in GameObject.FindGameObjectsWithTag("miaobiao"))
                 {
-                    obstrate_array.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed;
+                    obstrate_object.GetComponent<obstrate>().speed *= 1 + GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed + add_speed;
                 }
                 GameObject.Find("glabel_manager").GetComponent<glabel_manager>().add_speed += add_speed;
                 }
